@@ -458,7 +458,7 @@ public class GameLogic : MonoBehaviour {
 		}
 	}
 
-	public string[] GoodWords = { "Wonderfull", " GreatJob", "Awesome", "YoureVerySmart" };
+	public string[] GoodWords = { "Wonderfull", "GreatJob", "Awesome", "YoureVerySmart" };
 
 	public bool CheckOnSame(string Name, GameObject RightObj)
 	{		
