@@ -10,7 +10,6 @@ using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine.UI {
-	class Placeholder { }
 }
 
 namespace UnityEngine {
