@@ -35,7 +35,7 @@ public static class ExampleScene {
 			else if (SceneComponents.Contains (field.FieldType))
 				field.SetValue (logic, new GameObject (field.Name).AddComponent (field.FieldType));
 			else if (field.FieldType == typeof(AudioClip))
-				field.SetValue (logic, new AudioClip (field.Name, field.Name == "MainTheme" || field.Name == "TrainSound" ? 30f : 1f));
+				field.SetValue (logic, new AudioClip (field.Name, 1f));
 		}
 		foreach (GameObject prefab in new[] { logic.VagonPref, logic.TrainHead, logic.Finger, logic.CloudSmoke })
 			prefab.AddComponent<Animator> ();
