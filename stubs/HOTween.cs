@@ -46,6 +46,7 @@ namespace Holoville.HOTween {
 		internal float duration, elapsed;
 		internal TweenParms parms;
 		internal bool paused;
+		PropertyInfo property;
 		object startValue;
 		bool started;
 
@@ -54,10 +55,10 @@ namespace Holoville.HOTween {
 			elapsed += deltaTime;
 			if (elapsed < parms.delay)
 				return false;
-			PropertyInfo property = target.GetType().GetProperty(parms.property);
 			if (!started) {
 				started = true;
 				parms.onStart?.Invoke();
+				property = target.GetType().GetProperty(parms.property);
 				startValue = property.GetValue(target);
 			}
 			float t = duration > 0f ? Math.Min(1f, (elapsed - parms.delay) / duration) : 1f;
