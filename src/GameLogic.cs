@@ -539,10 +539,12 @@ public class GameLogic : MonoBehaviour {
 			int a = i;
 			GEffects.HideItem (ItemsOnScreen [i], 0.2f, delegate {
 				// Checked again inside each callback, so the first picture to finish hiding opens
-				// the win screen and stops the next line from being built.
+				// the win screen (the others find Animating set) and stops the next line from
+				// being built.
 				if (IsGameOver ()) {
 						
-					ShowWinScreen ();
+					if (!Animating)
+						ShowWinScreen ();
 					PauseMode = true;
 					return;
 				}
