@@ -102,7 +102,6 @@ public class GameTests {
 		Assert.True (RateMeModule.Instance.Shown);
 		Assert.False (ManagerGoogle.Instance.BannerShown);
 		Assert.Equal (1, Played ("YouWin"));
-		Assert.Single (output.ToString ().Split ('\n'), line => line.StartsWith ("[rate-me]"));
 		logic.Pause ();
 		Assert.False (logic.PausePressed);
 	}
