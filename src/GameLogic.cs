@@ -136,7 +136,7 @@ public class GameLogic : MonoBehaviour {
 	public float jump_duration;
 	public int Score;
 	public int TrainPassCount = 0;
-	private int ii = 0;
+	private int LineCount = 0;
 	public int wrong;
 	public int right;
 	private int VagonsIndex = 0;
@@ -367,7 +367,7 @@ public class GameLogic : MonoBehaviour {
 		SetGrid();
 		ItemPick ();
 		PlayRightname();
-		ii++;
+		LineCount++;
 	}
 	/// <summary>
 	/// Needs at least ImageLineSize sprites in the chosen set. Index i + 1 skips the head. Both
@@ -648,10 +648,10 @@ public class GameLogic : MonoBehaviour {
 		// zero. For example, (0,-4.2), (2,2) and (4,0) give a = -1.025, b = 5.15 and c = -4.2.
 		float x = p3.x;
 		float y = p3.y;
-		float own = ((p2.y - p1.y) / (p2.x - p1.x));
+		float slope = ((p2.y - p1.y) / (p2.x - p1.x));
 		float a = (y - ( x * ( p2.y - p1.y ) + p2.x * p1.y - p1.x * p2.y ) / ( p2.x - p1.x )) / 
 			((x * (x - p1.x - p2.x) + p1.x * p2.x));
-		float b = own - a * (p1.x + p2.x); 
+		float b = slope - a * (p1.x + p2.x); 
 		float c = ( p2.x * p1.y - p1.x * p2.y ) / ( p2.x - p1.x ) + a * p1.x * p2.x;
 		parabola = new Vector3 (a,b,c);
 	}
@@ -668,10 +668,10 @@ public class GameLogic : MonoBehaviour {
 	public void GetItemsAnimated()
 	{
 			// Picks one of the first ten entries of animMas, so that table needs at least ten.
-			int WorkOfTheDay = UnityEngine.Random.Range(0, 10);
+			int AnimIndex = UnityEngine.Random.Range(0, 10);
 				for (int i = 0; i < ItemsOnScreen.Count; i++)
 				{
-				AnimTable.Instanse.animMas[WorkOfTheDay](ItemsOnScreen[i], i);
+				AnimTable.Instanse.animMas[AnimIndex](ItemsOnScreen[i], i);
 			}
 	}
 	public void Holder()
@@ -846,7 +846,7 @@ public class GameLogic : MonoBehaviour {
 		Struna.GetComponent<SpriteRenderer> ().sprite = ObychnaStruna;
 		GEffects.Fade (Struna, 0.5f, 0.1f, 1f, 0f, null, null);
 		PauseMode = true;
-		Pop = start;
+		LastArrowPoint = start;
 		Archer.enabled = false;
 		SetArbaletDefaltPos ();
 		Hint.GetComponent<SpriteRenderer> ().sprite = Cloud;
@@ -915,8 +915,8 @@ public class GameLogic : MonoBehaviour {
 		ArrowBuffer.transform.localRotation = Quaternion.Euler (Vector3.zero);
 		ArrowBuffer.SetActive (true);
 	}
-	private Vector2 Pop;
-	private Vector2 Pop1;
+	private Vector2 LastArrowPoint;
+	private Vector2 ArrowPoint;
 	private float tempScl;
 	public void Process(){
 		// Everything here, the arrow flight included, freezes while the pause button is active.
@@ -929,11 +929,11 @@ public class GameLogic : MonoBehaviour {
 			float lerpX = Mathf.Lerp (jump_start_x, jump_target_x, jump_time / jump_duration);
 			float lerpY = GetHeight(lerpX);
 			ArrowBuffer.transform.position = new Vector2(lerpX, lerpY);
-			Pop1 = new Vector2(lerpX, lerpY);
-			// The heading comes from the last two sampled points. Pop is seeded with start in
-			// SetupShoot, so the first frame aims from the launch point.
-			float rotatArrow = Mathf.Atan2 (Pop1.y - Pop.y, Pop1.x - Pop.x) * 180 / Mathf.PI - 90;
-			Pop = Pop1;
+			ArrowPoint = new Vector2(lerpX, lerpY);
+			// The heading comes from the last two sampled points. LastArrowPoint is seeded with
+			// start in SetupShoot, so the first frame aims from the launch point.
+			float rotatArrow = Mathf.Atan2 (ArrowPoint.y - LastArrowPoint.y, ArrowPoint.x - LastArrowPoint.x) * 180 / Mathf.PI - 90;
+			LastArrowPoint = ArrowPoint;
 			ArrowBuffer.transform.rotation = Quaternion.Euler(new Vector3(0, 0, rotatArrow));
 			float scale = Mathf.Lerp(arrowMaxScale, arrowMinScale, jump_time / jump_duration);
 		ArrowBuffer.transform.localScale = new Vector3(scale, scale, scale);
