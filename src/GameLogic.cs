@@ -117,7 +117,7 @@ public class GameLogic : MonoBehaviour {
 	public Vector3 TempScore;
 	public Transform VagonPosition;
 	public Transform Grid;
-	public Vector3 startRotation = new Vector3(0f, 0f, 0f);
+	public Vector3 startRotation = Vector3.zero;
 	public Vector3 TrainPos;
 	public Vector3 start;
 	public Vector3 parabola;
@@ -314,7 +314,7 @@ public class GameLogic : MonoBehaviour {
 	public void SetArbaletDefaltPos()
 	{		
 		Arrow.transform.localPosition = new Vector3 (0f, 0.5f, 0f);
-		ArrowBuffer.transform.localPosition = new Vector3 (0f, 0f, 0f);
+		ArrowBuffer.transform.localPosition = Vector3.zero;
 		Arbalet.transform.localPosition = new Vector3 (0f, 0f, -0.079f);
 		ArbaletAll.transform.localPosition = new Vector3 (0f, -4.2f, 0f);
 		ArbaletAll.transform.rotation = Quaternion.Euler (Vector3.zero);
@@ -880,7 +880,7 @@ public class GameLogic : MonoBehaviour {
 		// nearly straight up. A target at x == 0 keeps 90 and gets no swing.
 		if (endRotation > 290 || endRotation < 70) {
 			ArrowSequence.Append(HOTween.To(Arbalet.transform, 0.5f, "rotation", new Vector3(0f, 0f, endRotation)));
-			ArrowSequence.Append(HOTween.To(Arbalet.transform, 0.5f, "rotation", new Vector3(0f, 0f, 0f)));
+			ArrowSequence.Append(HOTween.To(Arbalet.transform, 0.5f, "rotation", Vector3.zero));
 		}
 		ArrowSequence.Play ();
 		SetArbaletDefaltPos ();
@@ -986,7 +986,7 @@ public class GameLogic : MonoBehaviour {
 					Smoke (false, false);
 					train.transform.position = train1.transform.position;
 					TrainPassCount++;
-					train1.transform.position = new Vector3 (-12f, -2f, -0.13f);
+					train1.transform.position = TrainStartPos;
 				}
 				if (TrdVagon1 < GetScreen.left || TrdVagon2 < GetScreen.left) {
 					MoveTrain (train);
