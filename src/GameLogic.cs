@@ -684,15 +684,11 @@ public class GameLogic : MonoBehaviour {
 	}
 	public void ShowAnimation (bool param)
 	{
-		Animator[] trainanimationTemp;
-		trainanimationTemp = train.GetComponentsInChildren<Animator>();
-		foreach(Animator a in trainanimationTemp)
+		foreach(Animator a in train.GetComponentsInChildren<Animator>())
 		{
 			a.enabled = param;
 		}		
-		Animator[] trainanimation1Temp;
-		trainanimation1Temp = train1.GetComponentsInChildren<Animator>();
-		foreach(Animator a in trainanimation1Temp)
+		foreach(Animator a in train1.GetComponentsInChildren<Animator>())
 		{
 			a.enabled = param;
 		}
